@@ -261,7 +261,7 @@ public class Data_单位属性 : MonoBehaviourPun
 
         switch (InputState)
         {
-            case 单位类型_状态.Damaged:
+            case 单位类型_状态.受到伤害:
                 // A new Damaged status only lengthens the flash and never shortens one already
                 // running.
                 if (状态_受到伤害 < 状态时间)
