@@ -73,13 +73,19 @@ public class JobTests
     {
         新场();
         Data_单位属性 射手 = 种植("豌豆射手", 1, 0);
+        射手.尺寸 = 2;
         种植("路障僵尸", 1, 8);
         Assert.True(等到(() => Object.FindObjectOfType<Data_投射物属性>(), 2));
         Data_投射物属性 豌豆 = Object.FindObjectOfType<Data_投射物属性>();
         Assert.Equal("attack", 射手.当前动画);
         Assert.Equal(PhotonNetwork.LocalPlayer.UserId, 豌豆.玩家);
         Assert.Equal((20f, 1, 1f, 8f), (豌豆.攻击力, 豌豆.阵营, 豌豆.方向, 豌豆.移动速度));
-        Assert.Equal(0.3f, 豌豆.高度, 3);
+        Assert.Equal(0.6f, 豌豆.高度, 3);
+        帧();
+        float y = 豌豆.transform.position.y;
+        Assert.Equal((2f, 2f), (豌豆.transform.localScale.x, 豌豆.transform.localScale.y));
+        Assert.Equal(y + 0.6f, 豌豆.Data_Arm.transform.position.y, 3);
+        Assert.Equal(-(int)(y * 100) + 1000, 豌豆.Data_Arm.sortingOrder);
         Assert.True(等到(() => 射手.当前动画 == "stand", 1));
     }
 
@@ -118,18 +124,19 @@ public class JobTests
     {
         新场("100");
         Data_单位属性 葵 = 种植("向日葵", 3, 0);
+        葵.GetComponent<AI_向日葵>().阳光值 = 30;
         Assert.True(等到(() => Object.FindObjectOfType<UI_阳光>(), 2));
         UI_阳光 阳光 = Object.FindObjectOfType<UI_阳光>();
-        Assert.Equal((25, 葵.transform.position.y), (阳光.阳光值, 阳光.Y底线));
+        Assert.Equal((30, 葵.transform.position.y), (阳光.阳光值, 阳光.Y底线));
         Assert.True(等到(() => 葵.当前动画 == "stand", 1));
 
         Input.mousePosition = 场.屏幕点(阳光.transform.position);
         帧();
         Input.mousePosition = new Vector3();
         Assert.True(阳光.拾取);
-        Assert.Equal("75", 场.游戏UI.阳光值);
+        Assert.Equal("80", 场.游戏UI.阳光值);
         帧();
-        Assert.Equal("75", 场.游戏UI.阳光显示框.text);
+        Assert.Equal("80", 场.游戏UI.阳光显示框.text);
         Assert.True(等到(() => !阳光, 2));
         Vector2 计数框 = 场.摄像机.ScreenToWorldPoint(场.游戏UI.阳光显示框.transform.position);
         Assert.True(Vector2.Distance(阳光.transform.position, 计数框) < 0.25f);
