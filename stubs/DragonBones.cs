@@ -12,7 +12,6 @@ namespace DragonBones
     {
         public const string FRAME_EVENT = "frameEvent";
         public const string COMPLETE = "complete";
-        public string type;
         public string name;
     }
 
@@ -20,7 +19,7 @@ namespace DragonBones
     /// (0 = loop) and frame events. Blank art has none.</summary>
     public class DragonBonesArt : Object
     {
-        public readonly Dictionary<string, AnimationArt> animations = new Dictionary<string, AnimationArt>();
+        internal readonly Dictionary<string, AnimationArt> animations = new Dictionary<string, AnimationArt>();
 
         public DragonBonesArt Add(string animationName, float length, int playTimes, params (float time, string name)[] events)
         {
@@ -29,11 +28,11 @@ namespace DragonBones
         }
     }
 
-    public class AnimationArt
+    internal class AnimationArt
     {
-        public float length;
-        public int playTimes;
-        public (float time, string name)[] events;
+        internal float length;
+        internal int playTimes;
+        internal (float time, string name)[] events;
     }
 
     public class UnityArmatureComponent : MonoBehaviour
@@ -52,7 +51,7 @@ namespace DragonBones
 
         internal void Dispatch(string type, string name)
         {
-            if (listeners.TryGetValue(type, out var listener)) listener(type, new EventObject { type = type, name = name });
+            if (listeners.TryGetValue(type, out var listener)) listener(type, new EventObject { name = name });
         }
 
         void Update() => animation.Advance(Time.deltaTime);

@@ -24,7 +24,7 @@ namespace Photon.Pun
     [AttributeUsage(AttributeTargets.Method)]
     public class PunRPC : Attribute { }
 
-    public enum RpcTarget { All, Others }
+    public enum RpcTarget { All }
 
     public class ServerSettings
     {
@@ -53,13 +53,12 @@ namespace Photon.Pun
         public Player Owner;
         public bool IsMine => Owner == PhotonNetwork.LocalPlayer;
 
-        /// <summary>Runs every [PunRPC] method of that name on this GameObject when the target includes this client.</summary>
+        /// <summary>Runs every [PunRPC] method of that name on this GameObject; the one client is in every target.</summary>
         public void RPC(string methodName, RpcTarget target, params object[] parameters)
         {
             var found = Scene.Methods(gameObject, methodName, parameters.Length).ToList();
             if (found.Count == 0 || found.Any(f => !Attribute.IsDefined(f.Item2, typeof(PunRPC))))
                 throw new InvalidOperationException("RPC method '" + methodName + "' not found or not marked [PunRPC].");
-            if (target == RpcTarget.Others) return;
             foreach (var (behaviour, method) in found) method.Invoke(behaviour, System.Reflection.BindingFlags.DoNotWrapExceptions, null, parameters, null);
         }
     }
