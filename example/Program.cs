@@ -67,7 +67,7 @@ public static class Program
         跟踪(() => !僵尸 && 路障 is not null && !路障, 90,
             ("豌豆", () => (豌豆 ??= Object.FindObjectOfType<Data_投射物属性>()) is null ? "无" : $"攻击力 {豌豆.攻击力}, 阵营 {豌豆.阵营}, 方向 {豌豆.方向}, 速度 {豌豆.移动速度}, 本机发射 {豌豆.玩家 == PhotonNetwork.LocalPlayer.UserId}"),
             ("僵尸动画", () => 僵尸.当前动画),
-            ("僵尸x", () => Math.Floor(僵尸.transform.position.x).ToString()),
+            ("僵尸x", () => Math.Round(僵尸.transform.position.x).ToString()),
             ("路障", () => $"{僵尸.防具类型} 防具临界点 {僵尸.防具临界点} 防具生命 {(僵尸.防具生命值 < 僵尸.防具生命值_上限 ? "受损" : "完好")}"),
             ("僵尸临界点", () => 僵尸.临界点 switch { 0 => "完整", 1 => "掉了胳膊", _ => $"掉了头, 路障生命 {僵尸.防具生命值}" }),
             ("路障掉落物", () => (路障 ??= Object.FindObjectOfType<Data_掉落物>()) is null ? "无" : !路障 ? "已消失" : $"落地 {路障.落地次数} 次{(路障.透明度 < 1 ? ", 淡出中" : "")}"),

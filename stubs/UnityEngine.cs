@@ -223,7 +223,6 @@ namespace UnityEngine
                 for (int j = i + 1; j < boxes.Count; j++)
                 {
                     BoxCollider2D a = boxes[i], b = boxes[j];
-                    if (a.destroyed || b.destroyed) continue;
                     int la = a.gameObject.layer, lb = b.gameObject.layer;
                     bool touching = !Physics2D.ignored.Contains((Math.Min(la, lb), Math.Max(la, lb))) && Overlap(a, b);
                     if (touching == overlaps.Contains((a, b))) continue;
@@ -252,8 +251,8 @@ namespace UnityEngine
             foreach (var pair in overlaps.Where(p => p.Item1.gameObject == go || p.Item2.gameObject == go).ToList())
             {
                 overlaps.Remove(pair);
-                Collider2D other = pair.Item1.gameObject == go ? pair.Item2 : pair.Item1;
-                if (!other.destroyed) Send(other.gameObject, "OnTriggerExit2D", new object[] { other == pair.Item1 ? pair.Item2 : pair.Item1 });
+                var (gone, other) = pair.Item1.gameObject == go ? pair : (pair.Item2, pair.Item1);
+                if (!other.destroyed) Send(other.gameObject, "OnTriggerExit2D", new object[] { gone });
             }
         }
 
@@ -282,7 +281,7 @@ namespace UnityEngine
         internal static int Send(GameObject go, string name, object[] args)
         {
             int count = 0;
-            foreach (var (b, m) in Methods(go, name, args.Length).ToList())
+            foreach (var (b, m) in Methods(go, name, args.Length))
             {
                 m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
                 count++;
