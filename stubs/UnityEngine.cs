@@ -186,7 +186,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<(Object obj, float due)> pending = new List<(Object, float)>();
         static readonly HashSet<(Collider2D, Collider2D)> overlaps = new HashSet<(Collider2D, Collider2D)>();
-        static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
+        static readonly Dictionary<(Type, string, int), MethodInfo[]> methods = new Dictionary<(Type, string, int), MethodInfo[]>();
         internal static float time;
 
         /// <summary>Empties the scene, the prefabs, the layer matrix and the pending destroys.</summary>
@@ -202,12 +202,12 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             time += deltaTime;
             var behaviours = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToList();
-            foreach (var b in behaviours.Where(b => !b.started && !b.destroyed))
+            foreach (var b in behaviours.Where(b => !b.started))
             {
                 b.started = true;
                 Call(b, "Start", new object[0]);
             }
-            foreach (var b in behaviours.Where(b => !b.destroyed)) Call(b, "Update", new object[0]);
+            foreach (var b in behaviours) Call(b, "Update", new object[0]);
             Triggers();
             foreach (var due in pending.Where(p => p.due <= time).ToList())
             {
@@ -268,30 +268,26 @@ namespace UnityEngine
 
         static MethodInfo[] Find(Type type, string name, int arity)
         {
-            if (!methods.TryGetValue((type, name), out MethodInfo[] found))
+            if (!methods.TryGetValue((type, name, arity), out MethodInfo[] found))
             {
                 var list = new List<MethodInfo>();
                 for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
-                    list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(m => m.Name == name));
-                methods[(type, name)] = found = list.ToArray();
+                    list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(m => m.Name == name && m.GetParameters().Length == arity));
+                methods[(type, name, arity)] = found = list.ToArray();
             }
-            return found.Where(m => m.GetParameters().Length == arity).ToArray();
+            return found;
         }
 
-        internal static int Send(GameObject go, string name, object[] args)
-        {
-            int count = 0;
-            foreach (var (b, m) in Methods(go, name, args.Length))
-            {
-                m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
-                count++;
-            }
-            return count;
-        }
+        /// <summary>Like SendMessage: calls the method on every MonoBehaviour of the object; returns how many ran.</summary>
+        internal static int Send(GameObject go, string name, object[] args) =>
+            go.components.OfType<MonoBehaviour>().ToList().Sum(b => Call(b, name, args));
 
-        static void Call(MonoBehaviour b, string name, object[] args)
+        static int Call(MonoBehaviour b, string name, object[] args)
         {
-            foreach (MethodInfo m in Find(b.GetType(), name, args.Length)) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
+            MethodInfo[] found = Find(b.GetType(), name, args.Length);
+            foreach (MethodInfo m in found) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, args, null);
+            return found.Length;
         }
 
         internal static GameObject Clone(GameObject source, Dictionary<Object, Object> map)
@@ -331,7 +327,7 @@ namespace UnityEngine
                     Array newArray = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
                     for (int i = 0; i < array.Length; i++) newArray.SetValue(Remap(array.GetValue(i), map), i);
                     return newArray;
-                case IList list when !(value is string):
+                case IList list:
                     var newList = (IList)Activator.CreateInstance(value.GetType());
                     foreach (object item in list) newList.Add(Remap(item, map));
                     return newList;
