@@ -230,8 +230,8 @@ public class AI_普通僵尸 : MonoBehaviourPun
     //检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标检索目标
     private void 检索目标()
     {
-        // Unlike the plant, there is no break: each unit closer than the current pick replaces it,
-        // so the nearest valid enemy is chosen each frame.
+        // Each unit closer than the current pick replaces it, so the nearest valid enemy is chosen
+        // each frame.
         Data.目标 = null;
         List<GameObject> gameObject = Find.Data单位集(Data.编号);
         for (int i = 0; i < gameObject.Count; i++)
@@ -318,7 +318,7 @@ public class AI_普通僵尸 : MonoBehaviourPun
     private void 移动()
     {
         //条件
-        if (播放动画 == "stand" && 闲置移动)
+        if (播放动画 == "stand" && 闲置移动 && Data.无法移动 == false)
         {
             Data.当前动画 = "walk";
         }
@@ -327,7 +327,7 @@ public class AI_普通僵尸 : MonoBehaviourPun
         {
             Data.当前动画 = "stand";
         }
-        if (播放动画 == "walk" && photonView.IsMine)
+        if (播放动画 == "walk" && photonView.IsMine && Data.无法移动 == false)
         {
             //移动
             transform.Translate(new Vector2(移动速率, 0) * Data.方向 * 移动速度 * Data.移动速度 * Data.全局速度 * Time.deltaTime * Find.Data游戏管理器().GameSpeed);

@@ -66,10 +66,6 @@ public class AI_豌豆射手 : MonoBehaviourPun
                 if (判断_目标条件(gameObject[i]) && 判断_目标距离(gameObject[i]))
                 {
                     Data.目标 = gameObject[i];
-                    // The break keeps the first unit that passes both checks, and at that point
-                    // Data.目标 is null, so the distance check always passes and the nearest enemy
-                    // is not chosen.
-                    break;
                 }
             }
         }

@@ -80,7 +80,7 @@ public class UI_阳光 : MonoBehaviour
                     {
                         X速度 += X速度衰减 * Time.deltaTime * Find.Data游戏管理器().GameSpeed;
                     }
-                    if (Mathf.Abs(X速度) <= X速度衰减)
+                    if (Mathf.Abs(X速度) <= X速度衰减 * Time.deltaTime * Find.Data游戏管理器().GameSpeed)
                     {
                         X速度 = 0;
                     }

@@ -80,6 +80,15 @@ public class UI_地图格子 : MonoBehaviourPun
             //获取相关群体
             List<GameObject> UnitGroup = Find.Data单位集(this.编号);
 
+            //判定种植条件
+            if (!UI_Card.种植在任意格子上)//种植在特定格子
+            {
+                if(UI_Card.种植在草地上 && this.类型 != 地图格子类型.草地)
+                {
+                    return false;
+                }
+            }
+
             //群体内判定
             for (int slot = 0; slot < UnitGroup.Count; slot++)
             {
@@ -88,17 +97,6 @@ public class UI_地图格子 : MonoBehaviourPun
                 {
                     Data_单位属性 UnitData = UnitGroup[slot].GetComponent<Data_单位属性>();
                     
-                    //判定种植条件
-                    if (!UI_Card.种植在任意格子上)//种植在特定格子
-                    {
-                        // The grass rule is checked only when an occupant exists, so an empty tile
-                        // accepts any card.
-                        if(UI_Card.种植在草地上 && this.类型 != 地图格子类型.草地)
-                        {
-                            return false;
-                        }
-                    }
-
                     if (UI_Card.种植在空格子上)//只放一个植物
                     {
                         // If the occupant is not pumpkin-like, a card that may go on containers is

@@ -29,6 +29,14 @@ public class JobTests
         Assert.True(卡.冷却时间 < 0.1f);
         Assert.False(卡.被点击);
         Assert.Null(场.游戏UI.当前选择卡牌);
+
+        场.格子[3, 8].类型 = (地图格子类型)1;
+        卡.冷却时间 = 卡.冷却时间上限;
+        卡.点击();
+        场.格子[3, 8].点击();
+        帧();
+        Assert.Empty(Find.Data单位集(3));
+        Assert.Equal("125", 场.游戏UI.阳光值);
     }
 
     [Fact]
@@ -111,6 +119,12 @@ public class JobTests
         新场();
         Data_单位属性 墙 = 种植("坚果墙", 1, 5), 僵尸 = 种植("路障僵尸", 1, 7);
         Assert.Equal("walk", 僵尸.当前动画);
+        僵尸.无法移动 = true;
+        帧(2);
+        float x = 僵尸.transform.position.x;
+        秒(1);
+        Assert.Equal((x, "stand"), (僵尸.transform.position.x, 僵尸.当前动画));
+        僵尸.无法移动 = false;
         Assert.True(等到(() => 墙.生命值 < 墙.生命值_上限, 15));
         Assert.InRange(僵尸.transform.position.x, 5, 5.5f);
         Assert.Equal("attack", 僵尸.当前动画);
