@@ -117,14 +117,14 @@ public class AI_向日葵 : MonoBehaviourPun
                     {
                         if (子弹 != null && photonView.IsMine)
                         {
-                            UI_阳光 子弹控制 = Instantiate(子弹, new Vector2(transform.position.x, transform.position.y + 0.6f * Data.尺寸), Quaternion.identity).GetComponent<UI_阳光>();
-                            子弹控制.阳光值 = 阳光值;
-                            子弹控制.Y底线 = transform.position.y;
-                            子弹控制.Y速度 = Random.Range(2.0f, 4.0f);
-                            子弹控制.Y速度衰减 = 8;
-                            子弹控制.X速度 = Random.Range(-1.5f, 1.5f);
+                            UI_阳光 阳光 = Instantiate(子弹, new Vector2(transform.position.x, transform.position.y + 0.6f * Data.尺寸), Quaternion.identity).GetComponent<UI_阳光>();
+                            阳光.阳光值 = 阳光值;
+                            阳光.Y底线 = transform.position.y;
+                            阳光.Y速度 = Random.Range(2.0f, 4.0f);
+                            阳光.Y速度衰减 = 8;
+                            阳光.X速度 = Random.Range(-1.5f, 1.5f);
                             // The decay has the same sign as X速度 and twice its size.
-                            子弹控制.X速度衰减 = 子弹控制.X速度 * 2;
+                            阳光.X速度衰减 = 阳光.X速度 * 2;
                         }
                     }
                 }

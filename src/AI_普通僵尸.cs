@@ -76,15 +76,15 @@ public class AI_普通僵尸 : MonoBehaviourPun
             }
             if (飞物_胳膊.Count > 0)
             {
-                GameObject 榔头 = Instantiate(Resources.Load<GameObject>("Obj_掉落物"), transform.position, Quaternion.identity);
-                Data_掉落物 落点Y = 榔头.GetComponent<Data_掉落物>();
-                落点Y.掉落物.GetComponent<SpriteRenderer>().sprite = 飞物_胳膊[Random.Range(0, 飞物_胳膊.Count)];
-                榔头.transform.position = new Vector2(transform.position.x, transform.position.y + 0.4f * Data.尺寸);
-                落点Y.落点Y = transform.position.y;
-                落点Y.X速度 = Random.Range(-2f, 2f);
-                落点Y.Y速度 = Random.Range(1f, 2f);
-                落点Y.掉落物.localScale = new Vector2(Data.尺寸 * Data.方向 * 0.5f, Data.尺寸 * 0.5f);
-                落点Y.影子.localScale = new Vector2(Data.尺寸 * 1.5f, Data.尺寸 * 1);
+                GameObject 胳膊 = Instantiate(Resources.Load<GameObject>("Obj_掉落物"), transform.position, Quaternion.identity);
+                Data_掉落物 掉落物属性 = 胳膊.GetComponent<Data_掉落物>();
+                掉落物属性.掉落物.GetComponent<SpriteRenderer>().sprite = 飞物_胳膊[Random.Range(0, 飞物_胳膊.Count)];
+                胳膊.transform.position = new Vector2(transform.position.x, transform.position.y + 0.4f * Data.尺寸);
+                掉落物属性.落点Y = transform.position.y;
+                掉落物属性.X速度 = Random.Range(-2f, 2f);
+                掉落物属性.Y速度 = Random.Range(1f, 2f);
+                掉落物属性.掉落物.localScale = new Vector2(Data.尺寸 * Data.方向 * 0.5f, Data.尺寸 * 0.5f);
+                掉落物属性.影子.localScale = new Vector2(Data.尺寸 * 1.5f, Data.尺寸 * 1);
             }
         }
         if (Data.生命值 <= Data.生命值_临界点 && Data.临界点 < 2)
@@ -107,14 +107,14 @@ public class AI_普通僵尸 : MonoBehaviourPun
             if (飞物_头部.Count > 0)
             {
                 GameObject 头颅 = Instantiate(Resources.Load<GameObject>("Obj_掉落物"), transform.position, Quaternion.identity);
-                Data_掉落物 落点Y = 头颅.GetComponent<Data_掉落物>();
-                落点Y.掉落物.GetComponent<SpriteRenderer>().sprite = 飞物_头部[Random.Range(0, 飞物_头部.Count)];
+                Data_掉落物 掉落物属性 = 头颅.GetComponent<Data_掉落物>();
+                掉落物属性.掉落物.GetComponent<SpriteRenderer>().sprite = 飞物_头部[Random.Range(0, 飞物_头部.Count)];
                 头颅.transform.position = new Vector2(transform.position.x, transform.position.y + 0.9f * Data.尺寸);
-                落点Y.落点Y = transform.position.y;
-                落点Y.X速度 = Random.Range(-2f, 2f);
-                落点Y.Y速度 = Random.Range(1f, 2f);
-                落点Y.掉落物.localScale = new Vector2(Data.尺寸 * Data.方向 * 0.5f, Data.尺寸 * 0.5f);
-                落点Y.影子.localScale = new Vector2(Data.尺寸 * 3f, Data.尺寸 * 1.5f);
+                掉落物属性.落点Y = transform.position.y;
+                掉落物属性.X速度 = Random.Range(-2f, 2f);
+                掉落物属性.Y速度 = Random.Range(1f, 2f);
+                掉落物属性.掉落物.localScale = new Vector2(Data.尺寸 * Data.方向 * 0.5f, Data.尺寸 * 0.5f);
+                掉落物属性.影子.localScale = new Vector2(Data.尺寸 * 3f, Data.尺寸 * 1.5f);
             }
         }
         //
@@ -160,14 +160,14 @@ public class AI_普通僵尸 : MonoBehaviourPun
                 if (飞物_路障.Count > 0)
                 {
                     GameObject 头盔 = Instantiate(Resources.Load<GameObject>("Obj_掉落物"), transform.position, Quaternion.identity);
-                    Data_掉落物 落点Y = 头盔.GetComponent<Data_掉落物>();
-                    落点Y.掉落物.GetComponent<SpriteRenderer>().sprite = 飞物_路障[Random.Range(0, 飞物_路障.Count)];
+                    Data_掉落物 掉落物属性 = 头盔.GetComponent<Data_掉落物>();
+                    掉落物属性.掉落物.GetComponent<SpriteRenderer>().sprite = 飞物_路障[Random.Range(0, 飞物_路障.Count)];
                     头盔.transform.position = new Vector2(transform.position.x, transform.position.y + 1.1f * Data.尺寸);
-                    落点Y.落点Y = transform.position.y;
-                    落点Y.X速度 = Random.Range(-2f, 2f);
-                    落点Y.Y速度 = Random.Range(1f, 2f);
-                    落点Y.掉落物.localScale = new Vector2(Data.尺寸 * Data.方向 * 0.5f, Data.尺寸 * 0.5f);
-                    落点Y.影子.localScale = new Vector2(Data.尺寸 * 2.5f, Data.尺寸 * 1.5f);
+                    掉落物属性.落点Y = transform.position.y;
+                    掉落物属性.X速度 = Random.Range(-2f, 2f);
+                    掉落物属性.Y速度 = Random.Range(1f, 2f);
+                    掉落物属性.掉落物.localScale = new Vector2(Data.尺寸 * Data.方向 * 0.5f, Data.尺寸 * 0.5f);
+                    掉落物属性.影子.localScale = new Vector2(Data.尺寸 * 2.5f, Data.尺寸 * 1.5f);
                 }
             }
         }
@@ -206,14 +206,14 @@ public class AI_普通僵尸 : MonoBehaviourPun
                 if (飞物_铁桶.Count > 0)
                 {
                     GameObject 铁桶 = Instantiate(Resources.Load<GameObject>("Obj_掉落物"), transform.position, Quaternion.identity);
-                    Data_掉落物 落点Y = 铁桶.GetComponent<Data_掉落物>();
-                    落点Y.掉落物.GetComponent<SpriteRenderer>().sprite = 飞物_铁桶[Random.Range(0, 飞物_铁桶.Count)];
+                    Data_掉落物 掉落物属性 = 铁桶.GetComponent<Data_掉落物>();
+                    掉落物属性.掉落物.GetComponent<SpriteRenderer>().sprite = 飞物_铁桶[Random.Range(0, 飞物_铁桶.Count)];
                     铁桶.transform.position = new Vector2(transform.position.x, transform.position.y + 1.1f * Data.尺寸);
-                    落点Y.落点Y = transform.position.y;
-                    落点Y.X速度 = Random.Range(-2f, 2f);
-                    落点Y.Y速度 = Random.Range(1f, 2f);
-                    落点Y.掉落物.localScale = new Vector2(Data.尺寸 * Data.方向 * 0.5f, Data.尺寸 * 0.5f);
-                    落点Y.影子.localScale = new Vector2(Data.尺寸 * 3f, Data.尺寸 * 1.5f);
+                    掉落物属性.落点Y = transform.position.y;
+                    掉落物属性.X速度 = Random.Range(-2f, 2f);
+                    掉落物属性.Y速度 = Random.Range(1f, 2f);
+                    掉落物属性.掉落物.localScale = new Vector2(Data.尺寸 * Data.方向 * 0.5f, Data.尺寸 * 0.5f);
+                    掉落物属性.影子.localScale = new Vector2(Data.尺寸 * 3f, Data.尺寸 * 1.5f);
                 }
             }
         }
@@ -233,12 +233,12 @@ public class AI_普通僵尸 : MonoBehaviourPun
         // Each unit closer than the current pick replaces it, so the nearest valid enemy is chosen
         // each frame.
         Data.目标 = null;
-        List<GameObject> gameObject = Find.Data单位集(Data.编号);
-        for (int i = 0; i < gameObject.Count; i++)
+        List<GameObject> 单位组 = Find.Data单位集(Data.编号);
+        for (int i = 0; i < 单位组.Count; i++)
         {
-            if (判断_目标条件(gameObject[i]) && 判断_目标距离(gameObject[i]))//判断
+            if (判断_目标条件(单位组[i]) && 判断_目标距离(单位组[i]))//判断
             {
-                Data.目标 = gameObject[i];
+                Data.目标 = 单位组[i];
             }
         }
     }

@@ -60,12 +60,12 @@ public class AI_豌豆射手 : MonoBehaviourPun
         if (攻击冷却 >= 攻击冷却_上限)
         {
             Data.目标 = null;
-            List<GameObject> gameObject = Find.Data单位集(Data.编号);
-            for (int i = 0; i < gameObject.Count; i++)
+            List<GameObject> 单位组 = Find.Data单位集(Data.编号);
+            for (int i = 0; i < 单位组.Count; i++)
             {
-                if (判断_目标条件(gameObject[i]) && 判断_目标距离(gameObject[i]))
+                if (判断_目标条件(单位组[i]) && 判断_目标距离(单位组[i]))
                 {
-                    Data.目标 = gameObject[i];
+                    Data.目标 = 单位组[i];
                 }
             }
         }

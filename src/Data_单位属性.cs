@@ -62,17 +62,17 @@ using Photon.Chat.UtilityScripts;
                 }
             }
         }
-        public static void 状态(GameObject 状态施加者, 单位类型_状态 状态类型, float 状态时间)
+        public static void 状态(GameObject 被施加者, 单位类型_状态 状态类型, float 状态时间)
         {
             if (PhotonNetwork.OfflineMode)
             {
                 // Offline calls the method directly, so the target must have Data_单位属性. Online it
                 // needs a PhotonView.
-                状态施加者.GetComponent<Data_单位属性>().输入_状态((int)状态类型, 状态时间);
+                被施加者.GetComponent<Data_单位属性>().输入_状态((int)状态类型, 状态时间);
             }
             else
             {
-                状态施加者.GetPhotonView().RPC("输入_状态", RpcTarget.All, (int)状态类型, 状态时间);
+                被施加者.GetPhotonView().RPC("输入_状态", RpcTarget.All, (int)状态类型, 状态时间);
             }
         }
         public static void 播放音乐(AudioClip 音效)
@@ -117,7 +117,7 @@ public class Data_单位属性 : MonoBehaviourPun
     public 单位类型_防具 防具类型;
     public string 当前动画;
     public int 层级序号 = 0;//添加于游戏内，用于排序位置
-    public int 编号;//1-己方 2-敌方
+    public int 编号;//所在路线 1-6
     public int 阵营 = 1;//1-a 2-b
     public float 高度 = 0;
     public float X体积;//体积
@@ -257,9 +257,7 @@ public class Data_单位属性 : MonoBehaviourPun
     [PunRPC]
     public void 输入_状态(int 状态类型, float 状态时间)
     {
-        单位类型_状态 InputState = (单位类型_状态)状态类型;
-
-        switch (InputState)
+        switch ((单位类型_状态)状态类型)
         {
             case 单位类型_状态.受到伤害:
                 // A new Damaged status only lengthens the flash and never shortens one already

@@ -12,7 +12,7 @@ public class UI_地图格子 : MonoBehaviourPun
     public Image 主体图像;
 
     //位置
-    public int 编号;//用来计算出生位置,下标
+    public int 编号;//所在路线，用来检索该路线的单位
 
     //类型
     public 地图格子类型 类型;
